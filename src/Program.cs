@@ -42,7 +42,7 @@ namespace CreateDeleteBIOSKey
             {
                 // Only the last path segment is compared, lower-cased, so a name differing only in
                 // case still counts as present.
-                name = files[i].ToLower().Split(new char[] { '\\' });
+                name = files[i].ToLower().Split(new char[] { Path.DirectorySeparatorChar });
                 correctName = name[name.Length - 1];
                 if (correctName.Equals(fileName.ToLower()))
                     return true;
@@ -52,7 +52,7 @@ namespace CreateDeleteBIOSKey
 
         private static void DeleteFiles(string fileName)
         {
-            File.Delete(targetDirectory + "\\" + fileName);
+            File.Delete(targetDirectory + Path.DirectorySeparatorChar + fileName);
         }
         private static void ReadResourceNameFromAssembly()
         {
@@ -70,7 +70,7 @@ namespace CreateDeleteBIOSKey
             // Must strip the same 20 characters as CheckFiles so the written file matches the name
             // checked there.
             fileName = ResourceName.Substring(20);
-            FileStream targetFile = new FileStream(targetDirectory + "\\" + fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            FileStream targetFile = new FileStream(targetDirectory + Path.DirectorySeparatorChar + fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
 
             Stream AssemblyStream = CurrentAssembly.GetManifestResourceStream(ResourceName);
 
